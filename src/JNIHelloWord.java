@@ -6,7 +6,6 @@ public class JNIHelloWord {
     public static native Object PrintMessageStatic();
     public static native void PrintMessageStatic(int p0);
     public static native int PrintMessageStatic(String p0);
-
     public static void main(String[] args) {
         JNIHelloWord hello = new JNIHelloWord();
         hello.PrintMessage();

@@ -2,7 +2,6 @@ using System;
 using ObjectOrientedJNI;
 namespace ObjectOrientedJNI_CS {
     public static class Program {
-        // Usage: <Java class> [arguments of its main]
         public static int Main(string[] args) {
             JNIEnvHelper.CreateJavaVM(AppContext.BaseDirectory);
             JNIEnvHelper.RegisterNatives(typeof(JNIHelloWordJNINatives));
