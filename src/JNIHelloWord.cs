@@ -17,7 +17,7 @@ namespace ObjectOrientedJNI_CS {
         /// </summary>
         public static void Java_JNIHelloWord_PrintMessage__(int env, int obj) {
             try {
-                new JNIHelloWordJNINImpl((JObject) new JObject(obj)).PrintMessage();
+                new JNIHelloWordJNINImpl(new JObject(obj)).PrintMessage();
             } catch (Exception e) {
                 // Exceptions must not cross back into the JVM; they are turned into a pending Java
                 // exception and Java sees it once the native call returns.
@@ -26,7 +26,7 @@ namespace ObjectOrientedJNI_CS {
         }
         public static int Java_JNIHelloWord_PrintMessage__I(int env, int obj, int p0) {
             try {
-                return new JNIHelloWordJNINImpl((JObject) new JObject(obj)).PrintMessage(p0);
+                return new JNIHelloWordJNINImpl(new JObject(obj)).PrintMessage(p0);
             } catch (Exception e) {
                 JNIEnvHelper.ThrowNew("Exception in Native Code");
                 // The return value is ignored by Java while an exception is pending, so zero here
@@ -38,7 +38,7 @@ namespace ObjectOrientedJNI_CS {
             try {
                 // The returned wrapper is handed back to Java as a new native reference, so the
                 // object stays reachable after this frame ends.
-                return new JNIHelloWordJNINImpl((JObject) new JObject(obj)).PrintMessage((JObject) new JObject(p0), p1).NewNativeRef();
+                return new JNIHelloWordJNINImpl(new JObject(obj)).PrintMessage(new JObject(p0), p1).NewNativeRef();
             } catch (Exception e) {
                 JNIEnvHelper.ThrowNew("Exception in Native Code");
                 return 0;
@@ -46,7 +46,7 @@ namespace ObjectOrientedJNI_CS {
         }
         public static int Java_JNIHelloWord_PrintMessage__Ljava_lang_Object_2J(int env, int obj, int p0, long p1) {
             try {
-                return new JNIHelloWordJNINImpl((JObject) new JObject(obj)).PrintMessage((JObject) new JObject(p0), p1).NewNativeRef();
+                return new JNIHelloWordJNINImpl(new JObject(obj)).PrintMessage(new JObject(p0), p1).NewNativeRef();
             } catch (Exception e) {
                 JNIEnvHelper.ThrowNew("Exception in Native Code");
                 return 0;
@@ -75,7 +75,7 @@ namespace ObjectOrientedJNI_CS {
             try {
                 // The raw handle is wrapped as JObject first, then viewed as a JString so it can
                 // be converted to a .NET string.
-                return JNIHelloWordJNINImpl.PrintMessageStatic((JString) new JString(new JObject(p0)));
+                return JNIHelloWordJNINImpl.PrintMessageStatic(new JString(new JObject(p0)));
             } catch (Exception e) {
                 JNIEnvHelper.ThrowNew("Exception in Native Code");
                 return 0;
