@@ -11,7 +11,7 @@ namespace ObjectOrientedJNI_CS {
     }
     public class JNIHelloWordJNINatives {
         /// <summary>
-        /// Method names follow JNI short-name mangling: after the double underscore come the
+        /// Method names follow JNI long-name mangling: after the double underscore come the
         /// argument types, so "__I" is the int overload and "Ljava_lang_Object_2" stands for
         /// java.lang.Object. Renaming breaks binding.
         /// </summary>
